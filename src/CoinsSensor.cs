@@ -63,7 +63,7 @@ public class CoinsSensor : MonoBehaviour
                 // 3 in 10 of those are IxleZo, which is 12% of all passes.
                 if(typeChance == 7 || typeChance == 8 || typeChance == 9)
                 {
-                    powerUp = ObjectPooling.SharedInstance.GetPooledObject(ObjectType.IxleZoPowerUp);
+                    powerUp = ObjectPooling.SharedInstance.GetPooledObject(ObjectType.VitaIronPowerUp);
                 }
                 else
                 {

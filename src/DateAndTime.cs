@@ -155,40 +155,43 @@ class DateAndTime
         }
     }
 
+    /// <summary>
+    /// Borrows downward, the inverse of AddSeconds. For example, 46 min 40 s minus 1800 gives 16 min
+    /// 40 s.
+    /// </summary>
     public void SubtractSeconds(int seconds)
     {
         Seconds -= seconds;
 
         if (Seconds < 0)
         {
-            Minute -= Seconds / 60;
-            Seconds %= Seconds;
-            Seconds = Math.Abs(Seconds);
+            int minutes = (59 - Seconds) / 60;
+            Minute -= minutes;
+            Seconds += minutes * 60;
 
             if (Minute < 0)
             {
-                Hour -= Minute / 60;
-                Minute %= 60;
-                Minute = Math.Abs(Minute);
+                int hours = (59 - Minute) / 60;
+                Hour -= hours;
+                Minute += hours * 60;
 
-
-                if (Hour >= 24)
+                if (Hour < 0)
                 {
-                    Day -= Hour / 24;
-                    Hour %= 24;
-                    Hour = Math.Abs(Hour);
+                    int days = (23 - Hour) / 24;
+                    Day -= days;
+                    Hour += days * 24;
 
-                    if (Day > 30)
+                    if (Day < 0)
                     {
-                        Month -= Day / 30;
-                        Day %= 30;
-                        Day = Math.Abs(Day);
+                        int months = (29 - Day) / 30;
+                        Month -= months;
+                        Day += months * 30;
 
-                        if (Month >= 12)
+                        if (Month < 0)
                         {
-                            Year -= Month / 12;
-                            Month %= 12;
-                            Month = Math.Abs(Month);
+                            int years = (11 - Month) / 12;
+                            Year -= years;
+                            Month += years * 12;
                         }
                     }
                 }

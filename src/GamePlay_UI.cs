@@ -171,7 +171,7 @@ public class GamePlay_UI : MonoBehaviour
                             uiManager = ServiceLocator.GetService<Manager_UI>();
 
                         uiManager.TriggerLoadingPanel(true); 
-                        adsManager.RequestRewardedVideo();
+                        adsManager.RequestRewardedVideo(true);
                     }
                     break;
                 case AddLifeType.Question:

@@ -114,9 +114,8 @@ public class GameResult_UI : MonoBehaviour {
             Debug.Log("[GameResult_UI] (Add new life)");
 
             MobileAds_Manager mobileAdsManager = ServiceLocator.GetService<LevelManager>(false).mobileAdsManager;
-            // Added with +=, so every press of the add-life button stacks one more handler on the
-            // ads manager and one finished video can add several lives.
-            mobileAdsManager.OnRewardedVideoCompleted += (state) => {
+            // Assigned, not added, so one finished video adds one life and replaces any earlier handler.
+            mobileAdsManager.OnRewardedVideoCompleted = (state) => {
                 Debug.Log("[GameResult_UI] (Add new life) {Completed} state: " + state);
                 // Increment life count
                 if(state) {

@@ -247,6 +247,7 @@ public class LevelManager : MonoBehaviour {
     {
         if (IsVibrationOn)
         {
+            Handheld.Vibrate();
         }
     }
 

@@ -176,7 +176,7 @@ public class LiveSystem : MonoBehaviour
         {
             // Removes the time used up by the new lives, so the remainder carries into the running
             // counter.
-            difference.SubtractSeconds(passedAmount * config.LiveAdditionTime);
+            difference.SubtractSeconds(passedAmount * config.LiveAdditionTime * 60);
             PassedSeconds = difference.GetTotalSeconds();
         }
         else

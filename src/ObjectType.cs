@@ -18,5 +18,6 @@ public enum ObjectType
     PowerUpBoost,
     PowerUpAddLife,
     PowerUpSlowMotion,
-    Yogurt
+    Yogurt,
+    VitaIronPowerUp = IxleZoPowerUp
 }
