@@ -306,6 +306,12 @@ namespace UnityEngine
             }
             List<GameObject> tree = new List<GameObject>();
             Flatten(go, tree);
+            DestroyTree(tree);
+        }
+
+        // OnDisable for every behaviour first, then OnDestroy, as Unity does when a scene unloads.
+        static void DestroyTree(List<GameObject> tree)
+        {
             foreach (GameObject g in tree)
                 foreach (Component c in g.components.ToArray())
                 {
@@ -324,12 +330,14 @@ namespace UnityEngine
                         Retire(mb);
                     c.destroyed = true;
                 }
-            if (go.transform.parent != null)
-                go.transform.parent.children.Remove(go.transform);
-            else
-                roots.Remove(go);
             foreach (GameObject g in tree)
+            {
+                if (g.transform.parent != null)
+                    g.transform.parent.children.Remove(g.transform);
+                else
+                    roots.Remove(g);
                 g.destroyed = true;
+            }
         }
 
         static void Retire(MonoBehaviour mb)
@@ -353,8 +361,11 @@ namespace UnityEngine
 
         static void DestroyAll()
         {
+            List<GameObject> tree = new List<GameObject>();
             foreach (GameObject go in roots.ToArray())
-                DestroyNow(go);
+                if (!go.destroyed)
+                    Flatten(go, tree);
+            DestroyTree(tree);
             roots.Clear();
             components.Clear();
             running.Clear();
@@ -377,8 +388,8 @@ namespace UnityEngine
             activeScene = -1;
             QuitRequested = false;
             Time.Reset();
+            PlayerPrefs.Reload();
             Input.held.Clear();
-            Input.EndFrame();
             Input.pointerDown = false;
             Input.EndFrame();
             if (Resetting != null)

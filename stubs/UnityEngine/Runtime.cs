@@ -87,6 +87,8 @@ namespace UnityEngine
             }
         }
 
+        internal static void Reload() { store = null; }
+
         public static void Save()
         {
             if (Host.PrefsPath != null)
