@@ -68,6 +68,14 @@ static class Play
         return item;
     }
 
+    // A pick-up of any power-up type, made from a pooled one.
+    public static GameObject PowerUp(ObjectType type, float distance)
+    {
+        GameObject item = Ahead(ObjectType.PowerUpShield, distance);
+        item.GetComponent<EnemyType>().enemyType = type;
+        return item;
+    }
+
     public static void Crash()
     {
         Ahead(ObjectType.ShortObstacle, 4);

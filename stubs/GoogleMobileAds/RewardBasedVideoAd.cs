@@ -41,6 +41,8 @@ namespace GoogleMobileAds.Api
 
         bool loaded;
 
+        RewardBasedVideoAd() { Host.Resetting += () => loaded = false; }
+
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public event EventHandler<EventArgs> OnAdOpening;

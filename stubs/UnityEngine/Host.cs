@@ -387,6 +387,7 @@ namespace UnityEngine
             pendingScene = -1;
             activeScene = -1;
             QuitRequested = false;
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             Time.Reset();
             PlayerPrefs.Reload();
             Input.held.Clear();
