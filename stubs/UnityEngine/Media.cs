@@ -90,9 +90,8 @@ namespace UnityEngine
     public class Material : Object
     {
         readonly Dictionary<int, float> floats = new Dictionary<int, float>();
-        public Shader shader { get; private set; }
 
-        public Material(Shader shader) { this.shader = shader; }
+        public Material(Shader shader) { }
 
         public void SetFloat(int nameID, float value) { floats[nameID] = value; }
         public void SetFloat(string name, float value) { SetFloat(Shader.PropertyToID(name), value); }

@@ -17,8 +17,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; internal set; }
         public static float time { get { return (float)now; } }
         public static float unscaledTime { get { return (float)unscaledNow; } }
-        public static float realtimeSinceStartup { get { return (float)unscaledNow; } }
-        public static int frameCount { get { return frames; } }
 
         internal static void Reset()
         {
@@ -39,7 +37,6 @@ namespace UnityEngine
         internal static Vector3 pointer;
 
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
-        public static bool GetKeyDown(KeyCode key) { return held.Contains(key) && !before.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return !held.Contains(key) && before.Contains(key); }
         public static bool GetMouseButton(int button) { return button == 0 && pointerDown; }
         public static Vector3 mousePosition { get { return pointer; } }
@@ -54,7 +51,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Host.Log(message == null ? "Null" : message.ToString()); }
-        public static void LogWarning(object message) { Host.Log("Warning: " + message); }
         public static void LogError(object message) { Host.Log("Error: " + message); }
         public static void LogException(Exception exception) { Host.Log("Exception: " + exception); }
     }
@@ -65,7 +61,6 @@ namespace UnityEngine
         class Store
         {
             public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
-            public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
             public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
         }
 
@@ -102,10 +97,8 @@ namespace UnityEngine
         }
 
         public static int GetInt(string key, int defaultValue = 0) { return Get(Data.ints, key, defaultValue); }
-        public static float GetFloat(string key, float defaultValue = 0f) { return Get(Data.floats, key, defaultValue); }
         public static string GetString(string key, string defaultValue = "") { return Get(Data.strings, key, defaultValue); }
         public static void SetInt(string key, int value) { Data.ints[key] = value; Save(); }
-        public static void SetFloat(string key, float value) { Data.floats[key] = value; Save(); }
         public static void SetString(string key, string value) { Data.strings[key] = value; Save(); }
 
         public static void DeleteAll()
