@@ -256,9 +256,7 @@ public class JobTests
     [Fact]
     public void LifeFromAVideo_TheRewardAddsOneLifeAndSaysSo()
     {
-        Play.Menu();
-        Play.The<LiveSystem>().ReduceLive(5);
-        Play.Tap("Start");
+        Play.OutOfLives();
         Play.Tap("LivesAd");
         Assert.Equal(1, Play.The<LiveSystem>().livesCount);
         Assert.True(Play.Shows("You've gained 1 additional Life!"));
@@ -269,9 +267,7 @@ public class JobTests
     [Fact]
     public void LifeFromAQuestion_TheRightAnswerAddsALife()
     {
-        Play.Menu();
-        Play.The<LiveSystem>().ReduceLive(5);
-        Play.Tap("Start");
+        Play.OutOfLives();
         Play.Tap("LivesQuestion");
         Game.Frame();
         Question question = Play.The<Manager_UI>().questionsPanelPrefab.GetComponent<Question>();

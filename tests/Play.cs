@@ -37,6 +37,14 @@ static class Play
         Game.Wait(0.2f);
     }
 
+    // The menu's start with no lives left: the lives panel opens.
+    public static void OutOfLives()
+    {
+        Menu();
+        The<LiveSystem>().ReduceLive(5);
+        Tap("Start");
+    }
+
     // A run in the left lane, where the first road holds nothing placed.
     public static PlayerController Running(int seed = 7)
     {

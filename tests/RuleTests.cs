@@ -132,9 +132,7 @@ public class RuleTests
     [Fact]
     public void Question_OnlyTheFirstAnswerCountsAndAnswersAreOneBased()
     {
-        Play.Menu();
-        Play.The<LiveSystem>().ReduceLive(5);
-        Play.Tap("Start");
+        Play.OutOfLives();
         Play.Tap("LivesQuestion");
         Game.Frame();
         Question question = Play.The<Manager_UI>().questionsPanelPrefab.GetComponent<Question>();
@@ -176,12 +174,10 @@ public class RuleTests
     [Fact]
     public void MenuVideo_ABadAdUnitSaysTheVideoCouldNotBeLoaded()
     {
-        Play.Menu();
-        Play.The<LiveSystem>().ReduceLive(5);
+        Play.OutOfLives();
         MobileAds_Manager ads = Play.The<LevelManager>().mobileAdsManager;
         ads.ShowRewarded();
         ads.appsInfo[0].RewardedId = "rewarded-video";
-        Play.Tap("Start");
         Play.Tap("LivesAd");
         Assert.True(Play.Shows("Video Ad couldn't be loaded!"));
         Assert.Equal(0, Play.The<LiveSystem>().livesCount);
@@ -292,7 +288,7 @@ public class RuleTests
     }
 
     [Fact]
-    public void LivesPanel_ButtonsFollowLivesAndNetworkAndItGoesBackByItselfToTheResult()
+    public void LivesPanel_ButtonsFollowLivesNetworkAndAdsAndItGoesBackByItselfToTheResult()
     {
         Play.Running();
         Play.Crash();
@@ -303,6 +299,10 @@ public class RuleTests
         Application.internetReachability = NetworkReachability.NotReachable;
         Game.Frame();
         Assert.True(Play.Shows("or | [LivesQuestion] | [LivesBack]"));
+        Assert.False(Play.Shows("[LivesAd]"));
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        Play.The<LevelManager>().mobileAdsManager = null;
+        Game.Frame();
         Assert.False(Play.Shows("[LivesAd]"));
         Game.Wait(3f);
         Assert.True(Play.Shows("Game over"));

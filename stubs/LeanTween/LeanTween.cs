@@ -102,88 +102,40 @@ public static class LeanTween
         return Add(gameObject, time, t => tr.position = Vector3.LerpUnclamped(from, to.position, t));
     }
 
-    public static LTDescr moveX(GameObject gameObject, float to, float time)
+    // Tweens one axis of a vector the transform holds.
+    static LTDescr Axis(GameObject gameObject, float to, float time, int axis, Func<Transform, Vector3> get, Action<Transform, Vector3> set)
     {
         Transform tr = gameObject.transform;
-        float from = tr.position.x;
-        return Add(gameObject, time, t => { Vector3 p = tr.position; p.x = Lerp(from, to, t); tr.position = p; });
+        float from = get(tr)[axis];
+        return Add(gameObject, time, t => { Vector3 v = get(tr); v[axis] = Lerp(from, to, t); set(tr, v); });
     }
 
-    public static LTDescr moveY(GameObject gameObject, float to, float time)
-    {
-        Transform tr = gameObject.transform;
-        float from = tr.position.y;
-        return Add(gameObject, time, t => { Vector3 p = tr.position; p.y = Lerp(from, to, t); tr.position = p; });
-    }
+    static Vector3 Position(Transform tr) { return tr.position; }
+    static Vector3 LocalPosition(Transform tr) { return tr.localPosition; }
+    static Vector3 Scale(Transform tr) { return tr.localScale; }
+    static Vector3 Angles(Transform tr) { return tr.localEulerAngles; }
+    static void SetPosition(Transform tr, Vector3 v) { tr.position = v; }
+    static void SetLocalPosition(Transform tr, Vector3 v) { tr.localPosition = v; }
+    static void SetScale(Transform tr, Vector3 v) { tr.localScale = v; }
+    static void SetAngles(Transform tr, Vector3 v) { tr.localEulerAngles = v; }
 
-    public static LTDescr moveLocalX(GameObject gameObject, float to, float time)
-    {
-        Transform tr = gameObject.transform;
-        float from = tr.localPosition.x;
-        return Add(gameObject, time, t => { Vector3 p = tr.localPosition; p.x = Lerp(from, to, t); tr.localPosition = p; });
-    }
-
-    public static LTDescr moveLocalY(GameObject gameObject, float to, float time)
-    {
-        Transform tr = gameObject.transform;
-        float from = tr.localPosition.y;
-        return Add(gameObject, time, t => { Vector3 p = tr.localPosition; p.y = Lerp(from, to, t); tr.localPosition = p; });
-    }
-
-    public static LTDescr moveLocalZ(GameObject gameObject, float to, float time)
-    {
-        Transform tr = gameObject.transform;
-        float from = tr.localPosition.z;
-        return Add(gameObject, time, t => { Vector3 p = tr.localPosition; p.z = Lerp(from, to, t); tr.localPosition = p; });
-    }
+    public static LTDescr moveX(GameObject gameObject, float to, float time) { return Axis(gameObject, to, time, 0, Position, SetPosition); }
+    public static LTDescr moveY(GameObject gameObject, float to, float time) { return Axis(gameObject, to, time, 1, Position, SetPosition); }
+    public static LTDescr moveLocalX(GameObject gameObject, float to, float time) { return Axis(gameObject, to, time, 0, LocalPosition, SetLocalPosition); }
+    public static LTDescr moveLocalY(GameObject gameObject, float to, float time) { return Axis(gameObject, to, time, 1, LocalPosition, SetLocalPosition); }
+    public static LTDescr moveLocalZ(GameObject gameObject, float to, float time) { return Axis(gameObject, to, time, 2, LocalPosition, SetLocalPosition); }
+    public static LTDescr scaleX(GameObject gameObject, float to, float time) { return Axis(gameObject, to, time, 0, Scale, SetScale); }
+    public static LTDescr scaleY(GameObject gameObject, float to, float time) { return Axis(gameObject, to, time, 1, Scale, SetScale); }
+    public static LTDescr scaleZ(GameObject gameObject, float to, float time) { return Axis(gameObject, to, time, 2, Scale, SetScale); }
+    public static LTDescr rotateX(GameObject gameObject, float to, float time) { return Axis(gameObject, to, time, 0, Angles, SetAngles); }
+    public static LTDescr rotateY(GameObject gameObject, float to, float time) { return Axis(gameObject, to, time, 1, Angles, SetAngles); }
+    public static LTDescr rotateZ(GameObject gameObject, float to, float time) { return Axis(gameObject, to, time, 2, Angles, SetAngles); }
 
     public static LTDescr scale(GameObject gameObject, Vector3 to, float time)
     {
         Transform tr = gameObject.transform;
         Vector3 from = tr.localScale;
         return Add(gameObject, time, t => tr.localScale = Vector3.LerpUnclamped(from, to, t));
-    }
-
-    public static LTDescr scaleX(GameObject gameObject, float to, float time)
-    {
-        Transform tr = gameObject.transform;
-        float from = tr.localScale.x;
-        return Add(gameObject, time, t => { Vector3 s = tr.localScale; s.x = Lerp(from, to, t); tr.localScale = s; });
-    }
-
-    public static LTDescr scaleY(GameObject gameObject, float to, float time)
-    {
-        Transform tr = gameObject.transform;
-        float from = tr.localScale.y;
-        return Add(gameObject, time, t => { Vector3 s = tr.localScale; s.y = Lerp(from, to, t); tr.localScale = s; });
-    }
-
-    public static LTDescr scaleZ(GameObject gameObject, float to, float time)
-    {
-        Transform tr = gameObject.transform;
-        float from = tr.localScale.z;
-        return Add(gameObject, time, t => { Vector3 s = tr.localScale; s.z = Lerp(from, to, t); tr.localScale = s; });
-    }
-
-    public static LTDescr rotateX(GameObject gameObject, float to, float time)
-    {
-        Transform tr = gameObject.transform;
-        float from = tr.localEulerAngles.x;
-        return Add(gameObject, time, t => { Vector3 e = tr.localEulerAngles; e.x = Lerp(from, to, t); tr.localEulerAngles = e; });
-    }
-
-    public static LTDescr rotateY(GameObject gameObject, float to, float time)
-    {
-        Transform tr = gameObject.transform;
-        float from = tr.localEulerAngles.y;
-        return Add(gameObject, time, t => { Vector3 e = tr.localEulerAngles; e.y = Lerp(from, to, t); tr.localEulerAngles = e; });
-    }
-
-    public static LTDescr rotateZ(GameObject gameObject, float to, float time)
-    {
-        Transform tr = gameObject.transform;
-        float from = tr.localEulerAngles.z;
-        return Add(gameObject, time, t => { Vector3 e = tr.localEulerAngles; e.z = Lerp(from, to, t); tr.localEulerAngles = e; });
     }
 
     public static LTDescr value(GameObject gameObject, Action<float> callOnUpdate, float from, float to, float time)

@@ -189,6 +189,9 @@ namespace UnityEngine
                 }
 
             Input.EndFrame();
+            foreach (Coroutine c in running)
+                if (c.done)
+                    c.owner.coroutines.Remove(c);
             running.RemoveAll(c => c.done);
             components.RemoveAll(c => c.destroyed);
             if (pendingScene >= 0)
