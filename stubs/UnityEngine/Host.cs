@@ -80,13 +80,6 @@ namespace UnityEngine
         internal static void Register(GameObject go) { roots.Add(go); }
         internal static void Register(Component c) { components.Add(c); }
 
-        internal static IEnumerable<T> Find<T>() where T : Object
-        {
-            foreach (Component c in components.ToArray())
-                if (c is T && !c.destroyed && c.owner.activeInHierarchy && !c.owner.IsAsset)
-                    yield return (T)(object)c;
-        }
-
         // Awake / OnEnable / OnDisable for every behaviour under go.
         internal static void Refresh(GameObject go)
         {
@@ -122,13 +115,6 @@ namespace UnityEngine
             foreach (GameObject go in roots.ToArray())
                 if (!go.asset)
                     Refresh(go);
-        }
-
-        public static void Run(float seconds)
-        {
-            int frames = (int)Math.Round(seconds / Step);
-            for (int i = 0; i < frames && !QuitRequested; i++)
-                Frame();
         }
 
         public static void Frame()
@@ -214,12 +200,13 @@ namespace UnityEngine
             return list;
         }
 
-        internal static List<T> Live<T>() where T : Component
+        // The components of active scene objects.
+        internal static List<T> Live<T>() where T : Object
         {
             List<T> list = new List<T>();
             foreach (Component c in components)
                 if (c is T && !c.destroyed && c.owner.activeInHierarchy && !c.owner.IsAsset)
-                    list.Add((T)c);
+                    list.Add((T)(object)c);
             return list;
         }
 

@@ -59,12 +59,11 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
-            foreach (T found in Host.Find<T>())
-                return found;
-            return null;
+            List<T> found = Host.Live<T>();
+            return found.Count > 0 ? found[0] : null;
         }
 
-        public static T[] FindObjectsOfType<T>() where T : Object { return new List<T>(Host.Find<T>()).ToArray(); }
+        public static T[] FindObjectsOfType<T>() where T : Object { return Host.Live<T>().ToArray(); }
     }
 
     public sealed class GameObject : Object
