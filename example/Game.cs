@@ -134,14 +134,14 @@ public static class Game
             Frame();
     }
 
-    // Presses the active, interactable button named name.
+    // Presses the active, interactable button named name; a touch takes a frame.
     public static bool Tap(string name)
     {
         Button button = FindButton(name);
         if (button == null)
             return false;
         button.onClick.Invoke();
-        CheckScreen();
+        Frame();
         return true;
     }
 
@@ -151,7 +151,7 @@ public static class Game
         if (toggle == null)
             return false;
         toggle.isOn = !toggle.isOn;
-        CheckScreen();
+        Frame();
         return true;
     }
 

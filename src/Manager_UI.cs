@@ -107,8 +107,8 @@ public class Manager_UI : MonoBehaviour {
         if (livesPanelPrefab) {
             RectTransform livesPanelRT = Instantiate(livesPanelPrefab, parent).GetComponent<RectTransform>();
             UI_LivesPanel livesPanel = livesPanelRT.GetComponent<UI_LivesPanel>();
-            livesPanel.TriggerTimer = triggerTimer;
             livesPanel.ShowUI(livesPanelInteraction, addLiveCallback, hideLivesPanel_Callback);
+            livesPanel.TriggerTimer = triggerTimer;
 
             livesPanel.OnHide += ()=> {
                 if (livesPanelRT != null) {

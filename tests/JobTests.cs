@@ -169,7 +169,7 @@ public class JobTests
         Play.Tap("LivesContinue");
         Assert.Equal(4, Play.The<LiveSystem>().livesCount);
         Assert.Equal(Config.CenterXPos, player.transform.position.x, 3);
-        Assert.Equal(Scenes.RoadLength + 2, player.transform.position.z, 1);
+        Assert.InRange(player.transform.position.z, Scenes.RoadLength + 2, Scenes.RoadLength + 2.5f);
         Game.Wait(0.5f);
         Assert.True(player.transform.position.z > Scenes.RoadLength + 8);
         Assert.False(Play.Shows("[LivesContinue]"));

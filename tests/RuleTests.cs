@@ -310,6 +310,29 @@ public class RuleTests
     }
 
     [Fact]
+    public void MenuLivesPanel_StaysOpenWithoutItsTimer()
+    {
+        Play.OutOfLives();
+        Game.Wait(4f);
+        Assert.True(Play.Shows("[LivesAd] | or | [LivesQuestion] | [LivesBack]"));
+        Assert.Equal(1f, Game.Find("LivesTimerImage").GetComponent<UnityEngine.UI.Image>().fillAmount);
+    }
+
+    [Fact]
+    public void MaterialFactory_OneMaterialPerShaderReusedAndAMissingShaderThrows()
+    {
+        Play.Menu();
+        Game.Command("load 2");
+        MaterialFactory factory = new MaterialFactory();
+        Material material = factory.Get("Hidden/Post FX/Motion Vectors");
+        Assert.Equal("PostFX - Motion Vectors", material.name);
+        Assert.Same(material, factory.Get("Hidden/Post FX/Motion Vectors"));
+        Assert.Throws<System.ArgumentException>(() => factory.Get("Hidden/Post FX/Bloom"));
+        factory.Dispose();
+        Assert.True(material == null);
+    }
+
+    [Fact]
     public void ResultScreen_CountdownToTheNextLife()
     {
         Play.Running();
