@@ -41,15 +41,6 @@ public static class Game
         CheckScreen();
     }
 
-    // Runs command lines; false once the app has quit.
-    public static bool Run(string commands)
-    {
-        foreach (string line in commands.Split('\n'))
-            if (!Command(line))
-                return false;
-        return !HasQuit;
-    }
-
     public static bool Command(string line)
     {
         if (HasQuit)
@@ -326,18 +317,6 @@ public static class Game
         foreach (GameObject go in FindAll(name))
             if (go.activeInHierarchy && go.GetComponent<T>() != null)
                 return go.GetComponent<T>();
-        return null;
-    }
-
-    // The first live component of type T in the scene (inactive ones too if asked).
-    public static T Get<T>(bool includeInactive = false) where T : Component
-    {
-        foreach (GameObject go in All())
-        {
-            T c = go.GetComponent<T>();
-            if (c != null && (includeInactive || go.activeInHierarchy))
-                return c;
-        }
         return null;
     }
 
