@@ -198,6 +198,24 @@ public class RuleTests
     }
 
     [Fact]
+    public void CrashPanelQuestion_TheRightAnswerAddsALifeAndBringsTheHudBack()
+    {
+        Play.Running();
+        Play.Crash();
+        Play.The<LiveSystem>().ReduceLive(5);
+        Game.Frame();
+        Play.Tap("LivesQuestion");
+        Assert.False(Game.Find("GamePlay(Clone)").activeSelf);
+        Question question = Play.The<Manager_UI>().questionsPanelPrefab.GetComponent<Question>();
+        Play.Tap("Answer" + question.mcqList.questions.First(q => q.question == Play.Text("QuestionText")).rightAnswerIndex);
+        Assert.Equal(1, Play.The<LiveSystem>().livesCount);
+        Assert.True(Game.Find("GamePlay(Clone)").activeSelf);
+        Assert.True(Play.Shows("Correct Answer, You've gained 1 additional Life!"));
+        Game.Wait(2.6f);
+        Assert.True(Play.Shows("[LivesContinue] | [LivesBack]"));
+    }
+
+    [Fact]
     public void ResultScreenVideo_EachPressAddsExactlyOneLife()
     {
         Play.Running();
