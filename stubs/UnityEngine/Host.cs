@@ -135,7 +135,7 @@ namespace UnityEngine
             Physics.Step();
 
             foreach (MonoBehaviour mb in Behaviours())
-                if (mb.started && mb.enabledCalled && !mb.destroyed && mb.Has("Update"))
+                if (mb.started && mb.enabledCalled && !mb.destroyed)
                     mb.Call("Update");
 
             foreach (Coroutine c in running.ToArray())

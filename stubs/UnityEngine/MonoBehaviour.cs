@@ -41,7 +41,7 @@ namespace UnityEngine
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 
         // Messages are found by name on the class and its base classes, whatever their visibility.
-        internal static MethodInfo FindMethod(Type type, string name, int parameters)
+        static MethodInfo FindMethod(Type type, string name, int parameters)
         {
             string key = type.FullName + ":" + name + ":" + parameters;
             MethodInfo found;
@@ -57,8 +57,6 @@ namespace UnityEngine
             methods[key] = found;
             return found;
         }
-
-        internal bool Has(string name) { return FindMethod(GetType(), name, 0) != null; }
 
         internal object Call(string name, params object[] args)
         {
