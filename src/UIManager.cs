@@ -15,7 +15,6 @@ public class UIManager : MonoBehaviour
     /// </summary>
     public void lateStart()
     {
-        gamePlayUI = ServiceLocator.GetService<GamePlay_UI>();
         ShowCounts();
     }
 
