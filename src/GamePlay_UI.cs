@@ -235,8 +235,8 @@ public class GamePlay_UI : MonoBehaviour
     #endregion
     #region PowerUp
     /// <summary>
-    /// time is the length in seconds. With the default -1, one Update step hides the power-up at
-    /// once, because the count is already not above 0.
+    /// time is the length in seconds. With the default -1, or any time not above 0, no countdown
+    /// runs and the power-up stays until HidePowerUp is called.
     /// </summary>
     public void ShowPowerUP(Sprite powerUpSprite, float time = -1)
     {
@@ -260,7 +260,7 @@ public class GamePlay_UI : MonoBehaviour
         if (levelManager == null) levelManager = ServiceLocator.GetService<LevelManager>();
 
         powerUpCurrentTime = powerUpTime = time;
-        powerUpTimer = true;
+        powerUpTimer = time > 0;
     }
 
     void PowerUpTimer()
@@ -282,8 +282,7 @@ public class GamePlay_UI : MonoBehaviour
             HidePowerUp();
         }
 
-        // Fill is remaining over total: 3 seconds left of 6 gives 0.5. A time of 0 makes this 0/0,
-        // which is NaN.
+        // Fill is remaining over total: 3 seconds left of 6 gives 0.5.
         fillingTimer.fillAmount = powerUpCurrentTime / powerUpTime;
     }
 

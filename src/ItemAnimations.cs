@@ -243,9 +243,7 @@ public class ItemAnimations : MonoBehaviour
             itemAnimation.currentIndex += 1;
 
         float time = itemAnimation.time;
-        // initialRotation is a Quaternion, so .x here is its raw component, not an Euler angle;
-        // the offset is added to that component.
-        float angle = initialRotation.x + itemAnimation.values[itemAnimation.currentIndex];
+        float angle = initialRotation.eulerAngles.x + itemAnimation.values[itemAnimation.currentIndex];
 
         if (debug) DebugAnimationValues(itemAnimation, angle, time);
 
@@ -268,7 +266,7 @@ public class ItemAnimations : MonoBehaviour
             itemAnimation.currentIndex += 1;
 
         float time = itemAnimation.time;
-        float angle = initialRotation.y + itemAnimation.values[itemAnimation.currentIndex];
+        float angle = initialRotation.eulerAngles.y + itemAnimation.values[itemAnimation.currentIndex];
 
         if (debug) DebugAnimationValues(itemAnimation, angle, time);
 
@@ -291,7 +289,7 @@ public class ItemAnimations : MonoBehaviour
             itemAnimation.currentIndex += 1;
 
         float time = itemAnimation.time;
-        float angle = initialRotation.z + itemAnimation.values[itemAnimation.currentIndex];
+        float angle = initialRotation.eulerAngles.z + itemAnimation.values[itemAnimation.currentIndex];
 
         if (debug) DebugAnimationValues(itemAnimation, angle, time);
 

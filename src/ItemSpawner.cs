@@ -53,6 +53,7 @@ public class ItemSpawner : MonoBehaviour
     {
         // setting initial values
         itemsSpawnedOnlyOnceState = itemsSpawnedOnlyOnce;
+        timeToSpawnNext = firstSpawnAfter;
 
         //clear spawned objects
         while (spawnedObjects.Count > 0)
@@ -71,8 +72,6 @@ public class ItemSpawner : MonoBehaviour
                 itemsToBeSpawnedIndexes.Add(i);
 
 
-            // Returning here skips setting timeToSpawnNext, so the first spawn comes as soon as
-            // the game is running and not after firstSpawnAfter.
             if (itemsSpawnedOnlyOnce) return;
         }
 
@@ -88,7 +87,6 @@ public class ItemSpawner : MonoBehaviour
                 {
                     itemsToBeSpawnedIndexes.Add(randomItemIndex);
                 }
-                // When every item is taken this returns before setting timeToSpawnNext.
                 if (itemsToBeSpawnedIndexes.Count == itemsToBeSpawned.Count)
                     return;
             }
@@ -96,8 +94,6 @@ public class ItemSpawner : MonoBehaviour
                 itemsToBeSpawnedIndexes.Add(randomItemIndex);
             }
         }
-
-        timeToSpawnNext = firstSpawnAfter;
     }
     #endregion
 

@@ -50,14 +50,13 @@ public class LevelManager : MonoBehaviour {
         {
             gameOver = value;
 
-            // Setting true also stops spawning and movement.
+            // Setting true also stops spawning and movement and destroys the player.
             if (value)
             {
                 CanSpawn = false;
                 CanMove = false;
+                player.DestroyPlayer();
             }
-
-            player.DestroyPlayer();
         }
     }
 

@@ -30,6 +30,7 @@ public class Manager_UI : MonoBehaviour {
     public GameObject multiplePowerUpTxt;
 
     SFXManager sfxManager;
+    IEnumerator hidePowerUpItem;
 
     [Space]
     public float notificationWaitingTime = 2.5f;
@@ -55,30 +56,29 @@ public class Manager_UI : MonoBehaviour {
         slowMotionPowerUpTxt.SetActive(false);
         multiplePowerUpTxt.SetActive(false);
 
-        // StopCoroutine by name only stops coroutines started by name; these are started from an
-        // IEnumerator, so an earlier 5 s timer keeps running and can hide a newer notice of the
-        // same type early.
-        StopCoroutine("HidePowerUpItem");
+        // The earlier 5 s timer is stopped, so it cannot hide a newer notice of the same type early.
+        if (hidePowerUpItem != null)
+            StopCoroutine(hidePowerUpItem);
 
         if (powerUpType == ObjectType.PowerUpShield) {
             shieldPowerUpTxt.SetActive(true);
-            StartCoroutine(HidePowerUpItem(shieldPowerUpTxt, 5f));
+            StartCoroutine(hidePowerUpItem = HidePowerUpItem(shieldPowerUpTxt, 5f));
         }
         else if (powerUpType == ObjectType.VitaIronPowerUp) {
             vitaIronPowerUpTxt.SetActive(true);
-            StartCoroutine(HidePowerUpItem(vitaIronPowerUpTxt, 5f));
+            StartCoroutine(hidePowerUpItem = HidePowerUpItem(vitaIronPowerUpTxt, 5f));
         }
         else if (powerUpType == ObjectType.PowerUpAddLife) {
             addLifePowerUpTxt.SetActive(true);
-            StartCoroutine(HidePowerUpItem(addLifePowerUpTxt, 5f));
+            StartCoroutine(hidePowerUpItem = HidePowerUpItem(addLifePowerUpTxt, 5f));
         }
         else if (powerUpType == ObjectType.PowerUpSlowMotion) {
             slowMotionPowerUpTxt.SetActive(true);
-            StartCoroutine(HidePowerUpItem(slowMotionPowerUpTxt, 5f));
+            StartCoroutine(hidePowerUpItem = HidePowerUpItem(slowMotionPowerUpTxt, 5f));
         }
         else if (powerUpType == ObjectType.PowerUpBoost) {
             multiplePowerUpTxt.SetActive(true);
-            StartCoroutine(HidePowerUpItem(multiplePowerUpTxt, 5f));
+            StartCoroutine(hidePowerUpItem = HidePowerUpItem(multiplePowerUpTxt, 5f));
         }
     }
 

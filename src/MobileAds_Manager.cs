@@ -94,12 +94,12 @@ public class MobileAds_Manager : MonoBehaviour
             return;
         }
 
-        rewardBasedVideo.LoadAd(GetAdRequest(), current.RewardedId);
         // StartCoroutine needs an active GameObject, so the object is activated before the
-        // coroutine may start.
+        // coroutine may start. It starts before the load, so a failed load can stop it.
         gameObject.SetActive(true);
         if (showAfterLoad)
             StartCoroutine("ShowRewadred_Coroutine");
+        rewardBasedVideo.LoadAd(GetAdRequest(), current.RewardedId);
     }
 
     public void HandleRewardBasedVideoLoaded(object sender, EventArgs args)
@@ -151,10 +151,12 @@ public class MobileAds_Manager : MonoBehaviour
     }
 
     /// <summary>
-    /// A failed load reports false so the listener can stop waiting for a video.
+    /// A failed load reports false so the listener can stop waiting for a video, and ends the wait
+    /// for a load.
     /// </summary>
     public void HandleRewardBasedVideoFailedToLoad(object sender, AdFailedToLoadEventArgs args)
     {
+        StopCoroutine("ShowRewadred_Coroutine");
         print("[MobileAds_Manager] HandleRewardBasedVideoFailedToLoad event received with message: "
                             + args.Message);
 

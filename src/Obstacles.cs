@@ -26,10 +26,11 @@ public class Obstacles : MonoBehaviour
                 
                 playerCtrl.CountShieldCollisions(isBridge, bridgePos);
 
-                // Spawned obstacles are just deactivated, which sends them back to the pool;
+                // Spawned obstacles are re-armed and deactivated, which sends them back to the pool;
                 // placed ones are handed to the player so they can be turned back on later.
                 if (isSpawn)
                 {
+                    ResetEnemy();
                     gameObject.SetActive(false);
                 }
 
@@ -44,6 +45,7 @@ public class Obstacles : MonoBehaviour
             {
                 if(isSpawn)
                 {
+                    ResetEnemy();
                     gameObject.SetActive(false);
                 }
 

@@ -108,11 +108,13 @@ public class RuleTests
     }
 
     [Fact]
-    public void LevelManager_UnsetSettingsReadAsOnEventsFireOnlyOnAChangeAndVibrationFollowsItsSetting()
+    public void LevelManager_UnsetSettingsReadAsOnEventsFireOnlyOnAChangeVibrationFollowsItsSettingAndOnlyGameOverVibrates()
     {
         Play.Menu();
         LevelManager level = Play.The<LevelManager>();
         Assert.True(level.IsSFXOn && level.IsMusicOn && level.IsVibrationOn);
+        level.GameOver = false;
+        Assert.DoesNotContain(Game.Lines, l => l.EndsWith("bzz (vibration)"));
         List<bool> changes = new List<bool>();
         level.MusicTriggered += changes.Add;
         level.IsMusicOn = true;
@@ -148,7 +150,7 @@ public class RuleTests
     }
 
     [Fact]
-    public void MobileAds_OneResultPerVideoAndAFailedLoadReportsFalse()
+    public void MobileAds_OneResultPerVideoAndAFailedLoadReportsFalseOnce()
     {
         Play.Menu();
         MobileAds_Manager ads = Play.The<LevelManager>().mobileAdsManager;
@@ -169,6 +171,10 @@ public class RuleTests
         ads.RequestRewardedVideo();
         Assert.Equal(new[] { false, false }, results);
         Assert.False(ads.IsRewardedLoaded());
+        results.Clear();
+        ads.RequestRewardedVideo(true);
+        Game.Wait(6f);
+        Assert.Equal(new[] { false }, results);
     }
 
     [Fact]
@@ -245,7 +251,7 @@ public class RuleTests
     }
 
     [Fact]
-    public void TimedPowerUps_ASecondIsLeftWhileOneIsOnAndTheHudTimerEndsIt()
+    public void PowerUps_ASecondIsLeftWhileOneIsOnTheHudTimerEndsItAndTheShieldIconStays()
     {
         PlayerController player = Play.Running();
         player.powerUpsInfo.Find(p => p.type == ObjectType.PowerUpSlowMotion).time = 1f;
@@ -263,6 +269,10 @@ public class RuleTests
         Assert.Equal(1f, Time.timeScale);
         Assert.False(Play.The<PostProcessingBehaviour>().profile.chromaticAberration.enabled);
         Assert.False(Game.Find("PowerUpTimer").activeSelf);
+        second.SetActive(false);
+        Play.PowerUp(ObjectType.PowerUpShield, 3);
+        Game.Wait(1.5f);
+        Assert.True(Game.Find("PowerUpTimer").activeSelf);
     }
 
     [Fact]
@@ -289,7 +299,7 @@ public class RuleTests
     }
 
     [Fact]
-    public void AddLife_AddsOneBelowFiveWithItsRisingTextAndNothingAtFive()
+    public void AddLife_AddsOneBelowFiveWithItsRisingTextAndNoticeForItsFullTimeAndNothingAtFive()
     {
         Play.Running();
         Play.PowerUp(ObjectType.PowerUpAddLife, 3);
@@ -302,6 +312,10 @@ public class RuleTests
         Assert.False(item.activeSelf);
         Assert.Equal(4, Play.The<LiveSystem>().livesCount);
         Assert.True(Game.Find("AddLifeText").activeSelf);
+        Assert.True(Play.Shows("Extra life!"));
+        Game.Wait(3f);
+        Play.PowerUp(ObjectType.PowerUpAddLife, 3);
+        Game.Wait(3f);
         Assert.True(Play.Shows("Extra life!"));
     }
 
@@ -367,7 +381,7 @@ public class RuleTests
     }
 
     [Fact]
-    public void Enemies_TheRunnerRunsThenAttacksOnceUntilAResetRearmsIt()
+    public void Enemies_TheRunnerAndTheTacklerAttackOnceUntilAResetOrAShieldPassRearmsThem()
     {
         Play.Running();
         GameObject runner = Play.Ahead(ObjectType.RunnerEnemy, 60);
@@ -387,10 +401,25 @@ public class RuleTests
         Game.Frame();
         Assert.True(anim.GetBool(run));
         Assert.True(anim.GetBool(attack));
+
+        Play.Ahead(ObjectType.PowerUpShield, 3);
+        Game.Wait(0.3f);
+        GameObject tackler = Play.Ahead(ObjectType.LeftEnemy, Config.rangeWithTacklingEnemy + 2);
+        anim = tackler.GetComponent<Animator>();
+        Game.Wait(0.2f);
+        Assert.True(anim.GetBool(attack));
+        anim.ResetTrigger(attack);
+        Game.Wait(0.5f);
+        Assert.False(anim.GetBool(attack));
+        Assert.False(tackler.activeSelf);
+        tackler.transform.position = Play.The<PlayerController>().transform.position + new Vector3(0, 0, Config.rangeWithTacklingEnemy + 2);
+        tackler.SetActive(true);
+        Game.Wait(0.2f);
+        Assert.True(anim.GetBool(attack));
     }
 
     [Fact]
-    public void ItemSpawner_TheOldestInstanceIsReusedOnceThePoolIsFull()
+    public void ItemSpawner_TheOldestInstanceIsReusedOnceThePoolIsFullAndOnlyOnceWaitsItsFirstDelay()
     {
         Play.Menu();
         List<GameObject> spawned = new List<GameObject>();
@@ -399,14 +428,25 @@ public class RuleTests
         Assert.Equal(4, spawned.Count);
         Assert.Equal(3, spawned.Distinct().Count());
         Assert.Same(spawned[0], spawned[3]);
+        ItemSpawner spawner = Game.Find("DecorSpawner").GetComponent<ItemSpawner>();
+        spawner.firstSpawnAfter = 5f;
+        spawner.itemsSpawnedOnlyOnce = true;
+        spawned.Clear();
+        Game.Wait(4.9f);
+        Assert.Empty(spawned);
+        Game.Wait(0.2f);
+        Assert.Single(spawned);
     }
 
     [Fact]
-    public void ItemAnimations_OffsetsFromTheStartPoseWrapAround()
+    public void ItemAnimations_OffsetsFromTheStartPoseWrapAroundAndRotationsKeepTheStartAngle()
     {
         Play.Menu();
         Game.Command("load 2");
         Transform floating = Game.Find("Floating").transform;
+        GameObject turned = new GameObject("Turned");
+        turned.transform.localRotation = Quaternion.Euler(0, 90, 0);
+        turned.AddComponent<ItemAnimations>().pickedAnimations = new List<ItemAnimation> { new ItemAnimation { animation = Animations.RotateY, values = new List<float> { 0f, 0f } } };
         float[] y = new float[4];
         for (int i = 0; i < 4; i++)
         {
@@ -414,6 +454,7 @@ public class RuleTests
             y[i] = floating.localPosition.y;
         }
         Assert.Equal(new[] { 3f, 2f, 3f, 2f }, y.Select(v => (float)System.Math.Round(v, 2)));
+        Assert.Equal(90f, turned.transform.localEulerAngles.y, 1);
     }
 
     [Fact]
