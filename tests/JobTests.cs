@@ -54,6 +54,9 @@ public class JobTests
         Game.Swipe("right");
         Game.Wait(0.3f);
         Assert.Equal(Config.RightXPos, player.transform.position.x, 3);
+        Game.Swipe("left");
+        Game.Wait(0.3f);
+        Assert.Equal(Config.CenterXPos, player.transform.position.x, 3);
         Game.Swipe("up");
         Game.Wait(0.2f);
         Assert.True(player.transform.position.y > 1f);
@@ -92,9 +95,9 @@ public class JobTests
     }
 
     [Fact]
-    public void Collect_ACoinCountsOnTheHudPlaysItsSoundAndGoesBackToThePool()
+    public void Collect_ACoinAndAYogurtCountOnTheHudTheCoinPlaysItsSoundAndGoesBackToThePool()
     {
-        Play.Running();
+        PlayerController player = Play.Running();
         GameObject coin = Play.Ahead(ObjectType.Coin, 4);
         Game.Wait(0.3f);
         Assert.Equal("1", Play.Text("PacksCount"));
@@ -103,6 +106,11 @@ public class JobTests
         Game.Wait(0.4f);
         Assert.False(coin.activeSelf);
         Assert.True(coin.GetComponentInChildren<MeshRenderer>(true).enabled);
+        Vector3 p = player.transform.position;
+        Game.Find("Yogurt").transform.position = new Vector3(p.x, 1, p.z + 4);
+        Game.Wait(0.3f);
+        Assert.Equal("1", Play.Text("YogurtCount"));
+        Assert.Equal("1", Play.Text("PacksCount"));
     }
 
     [Fact]
@@ -240,9 +248,7 @@ public class JobTests
         Game.Quit();
         DateAndTime closed = new DateAndTime();
         closed.GetTime();
-        System.DateTime before = System.DateTime.Now.AddMinutes(-45);
-        closed.Year = before.Year; closed.Month = before.Month; closed.Day = before.Day;
-        closed.Hour = before.Hour; closed.Minute = before.Minute; closed.Seconds = before.Second;
+        closed.SubtractSeconds(45 * 60);
         PlayerPrefs.SetString("closed_time", JsonUtility.ToJson(closed));
         PlayerPrefs.SetInt("passed_time", 100);
 
@@ -278,33 +284,41 @@ public class JobTests
     }
 
     [Fact]
-    public void SpeedUp_EveryFiveSecondsOfRunning()
+    public void SpeedUp_EveryFiveSecondsOfRunningUpToTheMaximum()
     {
-        PlayerController player = Play.Running();
+        PlayerController player = Play.Running(1);
+        Animator anim = player.GetComponent<Animator>();
         Game.Wait(4.4f);
-        Assert.Equal(1f, player.GetComponent<Animator>().speed, 3);
+        Assert.Equal(1f, anim.speed, 3);
         Game.Wait(0.3f);
-        Assert.Equal(1.06f, player.GetComponent<Animator>().speed, 3);
+        Assert.Equal(1f + Config.speedUpAmount, anim.speed, 3);
+        while (player.animSpeed <= Config.maxSpeed)
+            player.SpeedUp();
+        float top = anim.speed;
+        Game.Wait(Config.speedUpTime + 0.2f);
+        Assert.False(Play.The<LevelManager>().GameOver);
+        Assert.Equal(top, anim.speed);
     }
 
     [Fact]
     public void Screenshot_TheSKeyWritesAFile()
     {
         Play.Menu();
-        string path = @"\" + Host.Step + "-.jpg";
-        File.Delete(path);
+        string[] before = Directory.GetFiles(".", "*.jpg");
         Game.HoldKey(KeyCode.S);
-        Assert.True(File.Exists(path));
-        File.Delete(path);
+        string[] written = Directory.GetFiles(".", "*.jpg").Except(before).ToArray();
+        Assert.Single(written);
+        File.Delete(written[0]);
     }
 
     [Fact]
     public void Quit_TheExitButtonClosesTheAppAndSavesTheLives()
     {
         Play.Menu();
+        Play.The<LiveSystem>().ReduceLive();
         Game.Command("tap Exit");
         Assert.True(Game.HasQuit);
-        Assert.Equal(5, PlayerPrefs.GetInt("lives_count"));
+        Assert.Equal(4, PlayerPrefs.GetInt("lives_count"));
     }
 
     [Fact]
@@ -331,6 +345,8 @@ public class JobTests
         Game.Frame();
         Assert.True(Play.Shows("Lives Count: 4"));
         Play.Tap("AddLife");
+        Game.Frame();
+        Assert.True(Play.Shows("Lives Count: 5 | Maximum"));
         Play.Tap("RemoveAllLives");
         Game.Frame();
         Assert.True(Play.Shows("Lives Count: 0"));
