@@ -106,7 +106,6 @@ public static class Game
         Application.Quit();
         Print("quit");
         Host.Shutdown();
-        PlayerPrefs.Save();
         HasQuit = true;
     }
 
@@ -125,7 +124,7 @@ public static class Game
             Frame();
     }
 
-    // Presses the active, interactable button named name; a touch takes a frame.
+    // Presses the active button named name; a touch takes a frame.
     public static bool Tap(string name)
     {
         Button button = FindButton(name);
@@ -252,7 +251,7 @@ public static class Game
         if (!string.IsNullOrEmpty(text))
             items.Add(text);
         Button button = go.GetComponent<Button>();
-        if (button != null && button.interactable)
+        if (button != null)
             items.Add("[" + go.name + "]");
         Toggle toggle = go.GetComponent<Toggle>();
         if (toggle != null)
@@ -306,7 +305,7 @@ public static class Game
         foreach (GameObject go in FindAll(name))
         {
             Button button = go.GetComponent<Button>();
-            if (go.activeInHierarchy && button != null && button.enabled && button.interactable)
+            if (go.activeInHierarchy && button != null)
                 return button;
         }
         return null;

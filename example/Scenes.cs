@@ -12,7 +12,7 @@ public static class Scenes
 {
     public const float RoadLength = 100f;
     public const float WallLength = 20f;
-    const float Right = 9.41f, Centre = 1.12f, Left = -7.12f;
+    static readonly float Right = Config.RightXPos, Centre = Config.CenterXPos, Left = Config.LeftXPos;
 
     public static void Register()
     {
@@ -668,7 +668,6 @@ public static class Scenes
     static Toggle Tgl(string name, Transform parent, Object target, string method)
     {
         Toggle toggle = Ui(name, parent).AddComponent<Toggle>();
-        toggle.isOn = true;
         toggle.onValueChanged.AddPersistentCall(target, method);
         return toggle;
     }

@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum LeanTweenType { notUsed, linear, easeInOutSine, easeOutBack, easeInBounce, easeOutBounce, punch }
+public enum LeanTweenType { notUsed, linear, easeOutBack, easeInBounce, easeOutBounce, punch }
 
 public class LTDescr
 {
@@ -23,7 +23,6 @@ public class LTDescr
     {
         switch (ease)
         {
-            case LeanTweenType.easeInOutSine: return -(Mathf.Cos(Mathf.PI * t) - 1f) / 2f;
             case LeanTweenType.easeOutBack: return 1f + 2.70158f * Mathf.Pow(t - 1f, 3) + 1.70158f * Mathf.Pow(t - 1f, 2);
             case LeanTweenType.easeOutBounce: return Bounce(t);
             case LeanTweenType.easeInBounce: return 1f - Bounce(1f - t);

@@ -392,11 +392,6 @@ namespace UnityEngine
         internal static T Clone<T>(T original, Transform parent, bool placed, Vector3 position, Quaternion rotation) where T : Object
         {
             GameObject source = original as GameObject;
-            Component component = original as Component;
-            if (component != null)
-                source = component.gameObject;
-            if (source == null)
-                return (T)CloneAsset(original);
             Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             bool wasBuilding = building;
             building = true;
@@ -422,14 +417,6 @@ namespace UnityEngine
             }
             Refresh(clone);
             return (T)map[original];
-        }
-
-        static Object CloneAsset(Object original)
-        {
-            Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
-            CopyFields(original, copy, new Dictionary<object, object>());
-            copy.name = original.name + "(Clone)";
-            return copy;
         }
 
         static GameObject CloneTree(GameObject source, Dictionary<object, object> map)

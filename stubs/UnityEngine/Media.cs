@@ -94,7 +94,6 @@ namespace UnityEngine
         public Material(Shader shader) { }
 
         public void SetFloat(int nameID, float value) { floats[nameID] = value; }
-        public void SetFloat(string name, float value) { SetFloat(Shader.PropertyToID(name), value); }
 
         public float GetFloat(int nameID)
         {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, DontSave = 52 }
+    public enum HideFlags { DontSave = 52 }
 
     public enum Space { World, Self }
 
@@ -80,9 +80,6 @@ namespace UnityEngine
             Host.Register(this);
             transform = Array.IndexOf(components, typeof(RectTransform)) >= 0 ? new RectTransform() : new Transform();
             Attach(transform);
-            foreach (Type t in components)
-                if (t != typeof(RectTransform) && t != typeof(Transform))
-                    AddComponent(t);
         }
 
         internal void Attach(Component c)
@@ -107,8 +104,6 @@ namespace UnityEngine
             activeField = value;
             Host.Refresh(this);
         }
-
-        public bool CompareTag(string t) { return tag == t; }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
@@ -270,8 +265,6 @@ namespace UnityEngine
         public Transform root { get { return m_Parent == null ? this : m_Parent.root; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
-
-        public void SetParent(Transform p) { SetParent(p, true); }
 
         public void SetParent(Transform p, bool worldPositionStays)
         {

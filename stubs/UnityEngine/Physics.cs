@@ -13,7 +13,7 @@ namespace UnityEngine
         FreezeRotation = 112
     }
 
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Acceleration }
 
     public class Rigidbody : Component
     {
@@ -30,8 +30,7 @@ namespace UnityEngine
 
         public void AddRelativeTorque(Vector3 torque, ForceMode mode)
         {
-            if (mode == ForceMode.Acceleration)
-                angularVelocity = m_AngularVelocity + transform.rotation * torque * Time.deltaTime;
+            angularVelocity = m_AngularVelocity + transform.rotation * torque * Time.deltaTime;
         }
 
         internal void Spin()

@@ -15,7 +15,6 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
-        public static float time { get { return (float)now; } }
         public static float unscaledTime { get { return (float)unscaledNow; } }
 
         internal static void Reset()
@@ -118,7 +117,7 @@ namespace UnityEngine
         public static T FromJson<T>(string json) { return JsonSerializer.Deserialize<T>(json, options); }
     }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {

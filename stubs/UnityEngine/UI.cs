@@ -111,19 +111,14 @@ namespace UnityEngine.UI
         public float fillAmount = 1f;
     }
 
-    public class Selectable : Behaviour
-    {
-        public bool interactable = true;
-    }
-
-    public class Button : Selectable
+    public class Button : Behaviour
     {
         public class ButtonClickedEvent : UnityEvent { }
 
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
     }
 
-    public class Toggle : Selectable
+    public class Toggle : Behaviour
     {
         public class ToggleEvent : UnityEvent<bool> { }
 
