@@ -97,7 +97,7 @@ public class JobTests
     [Fact]
     public void Collect_ACoinAndAYogurtCountOnTheHudTheCoinPlaysItsSoundAndGoesBackToThePool()
     {
-        PlayerController player = Play.Running();
+        Play.Running();
         GameObject coin = Play.Ahead(ObjectType.Coin, 4);
         Game.Wait(0.3f);
         Assert.Equal("1", Play.Text("PacksCount"));
@@ -106,8 +106,7 @@ public class JobTests
         Game.Wait(0.4f);
         Assert.False(coin.activeSelf);
         Assert.True(coin.GetComponentInChildren<MeshRenderer>(true).enabled);
-        Vector3 p = player.transform.position;
-        Game.Find("Yogurt").transform.position = new Vector3(p.x, 1, p.z + 4);
+        Play.Place(Game.Find("Yogurt"), 4);
         Game.Wait(0.3f);
         Assert.Equal("1", Play.Text("YogurtCount"));
         Assert.Equal("1", Play.Text("PacksCount"));

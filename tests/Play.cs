@@ -69,7 +69,12 @@ static class Play
     // Takes one from the pool and puts it in the player's lane, distance ahead.
     public static GameObject Ahead(ObjectType type, float distance)
     {
-        GameObject item = ObjectPooling.SharedInstance.GetPooledObject(type);
+        return Place(ObjectPooling.SharedInstance.GetPooledObject(type), distance);
+    }
+
+    // Puts the item in the player's lane, distance ahead, and activates it.
+    public static GameObject Place(GameObject item, float distance)
+    {
         Vector3 p = The<PlayerController>().transform.position;
         item.transform.position = new Vector3(p.x, 1, p.z + distance);
         item.SetActive(true);

@@ -407,8 +407,7 @@ public class RuleTests
         Game.Wait(0.5f);
         Assert.False(anim.GetBool(attack));
         Assert.False(tackler.activeSelf);
-        tackler.transform.position = Play.The<PlayerController>().transform.position + new Vector3(0, 0, Config.rangeWithTacklingEnemy + 2);
-        tackler.SetActive(true);
+        Play.Place(tackler, Config.rangeWithTacklingEnemy + 2);
         Game.Wait(0.2f);
         Assert.True(anim.GetBool(attack));
     }
