@@ -2,7 +2,6 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.PostProcessing;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 // One test a job, played through the example's scenes as a player would.
@@ -14,9 +13,9 @@ public class JobTests
         Play.NewPrefs(() => { PlayerPrefs.SetInt("HighScore_Packs", 12); PlayerPrefs.SetInt("HighScore_Yogurt", 3); });
         Game.Start(Play.Prefs);
         Game.Wait(0.7f);
-        Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
+        Assert.True(Play.Shows("Endless Runner"));
         Game.Wait(0.2f);
-        Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
+        Assert.False(Play.Shows("Endless Runner"));
         Assert.True(Play.Shows("Best packs | 12 | Best yogurt | 3 | [Start]"));
     }
 

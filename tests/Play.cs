@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -27,7 +26,7 @@ static class Play
         if (!keepPrefs)
             NewPrefs();
         Game.Start(Prefs, seed);
-        while (SceneManager.GetActiveScene().buildIndex != 1)
+        while (UnityEngine.Object.FindObjectOfType<LevelManager>() == null)
             Game.Frame();
     }
 

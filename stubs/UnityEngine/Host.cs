@@ -22,7 +22,6 @@ namespace UnityEngine
         static readonly HashSet<string> shaders = new HashSet<string>();
         internal static bool building;
         static int pendingScene = -1;
-        internal static int activeScene = -1;
 
         internal static event Action TweenPhase;
         internal static event Action Resetting;
@@ -102,7 +101,6 @@ namespace UnityEngine
         static void LoadScene(int buildIndex)
         {
             DestroyAll();
-            activeScene = buildIndex;
             building = true;
             try
             {
@@ -375,7 +373,6 @@ namespace UnityEngine
             scenes.Clear();
             shaders.Clear();
             pendingScene = -1;
-            activeScene = -1;
             QuitRequested = false;
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             Time.Reset();

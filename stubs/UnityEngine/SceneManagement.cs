@@ -2,11 +2,6 @@
 // the end of the frame.
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public int buildIndex { get; internal set; }
-    }
-
     public class AsyncOperation : YieldInstruction { }
 
     public static class SceneManager
@@ -18,7 +13,5 @@ namespace UnityEngine.SceneManagement
             Host.RequestScene(sceneBuildIndex);
             return new AsyncOperation();
         }
-
-        public static Scene GetActiveScene() { return new Scene { buildIndex = Host.activeScene }; }
     }
 }
