@@ -85,11 +85,11 @@ public class GameResult_UI : MonoBehaviour {
     }
 
     /// <summary>
-    /// With interaction on, only the back button is forced visible; the add-life button keeps
-    /// whatever state Awake gave it.
+    /// With interaction on, the add-life and back buttons are shown; with it off, both are hidden.
     /// </summary>
     void TriggerButtons (bool enable) {
         if (enable) {
+            addNewLifeButton.SetActive(true);
             backButton.SetActive(true);
         }
         else {
@@ -99,8 +99,8 @@ public class GameResult_UI : MonoBehaviour {
     }
 
     /// <summary>
-    /// Each call adds new listeners to the same buttons, so calling it twice on one instance makes
-    /// a press run its handler twice.
+    /// Listeners are cleared first, so calling it twice on one instance does not make a press run
+    /// its handler twice.
     /// </summary>
     public void ShowResult (int distance = 0, int yogurtCount = 0, int packsCount = 0, bool enableEnteraction = false, Action addLifeButton_Callback = null, Action<bool> OnHide_Callback = null) {
         // Gameplay Data
@@ -108,6 +108,11 @@ public class GameResult_UI : MonoBehaviour {
         yogurtValueText.text = yogurtCount.ToString();
 
         enableInteraction = enableEnteraction;
+
+        // clear events
+        addNewLifeButton.GetComponent<Button>().onClick.RemoveAllListeners();
+        continueButton.GetComponent<Button>().onClick.RemoveAllListeners();
+        backButton.GetComponent<Button>().onClick.RemoveAllListeners();
 
         // Register Add Life button callback
         addNewLifeButton.GetComponent<Button>().onClick.AddListener(()=> {

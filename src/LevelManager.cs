@@ -263,6 +263,6 @@ public class LevelManager : MonoBehaviour {
 
     public void TakeScreenShot()
     {
-        Application.CaptureScreenshot(screenShotPath + @"\" + Time.deltaTime + "-" + screenShotNamePostfix + ".jpg");
+        Application.CaptureScreenshot(System.IO.Path.Combine(screenShotPath, DateTime.Now.Ticks + "-" + screenShotNamePostfix + ".jpg"));
     }
 }

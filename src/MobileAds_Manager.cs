@@ -132,6 +132,7 @@ public class MobileAds_Manager : MonoBehaviour
             {
                 rewardBasedVideo.Show();
                 StopCoroutine("ShowRewadred_Coroutine");
+                yield break;
             }
         }
 

@@ -520,6 +520,7 @@ public class PlayerController : MonoBehaviour
         () =>
         {
             PauseAnim(false);
+            pickedPowerUpType = ObjectType.VitaIronPowerUp;
             ShowPowerUpUI();
             PowerUpTmrUp += IronVitaEnded;
         });

@@ -58,7 +58,7 @@ public class SFXManager : MonoBehaviour
         }
         else
         {
-            audioSrc.Play();
+            audioSrc.UnPause();
         }
     }
 

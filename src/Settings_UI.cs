@@ -30,6 +30,9 @@ public class Settings_UI : MonoBehaviour {
     }
 
     public void BtnClicked () {
+        if (sfxManager == null) {
+            sfxManager = ServiceLocator.GetService<SFXManager>(false);
+        }
         sfxManager.BtnClicked();
     }
 

@@ -208,8 +208,10 @@ public class JobTests
         Game.Wait(1f);
         Assert.Equal(z, player.transform.position.z);
         Assert.False(Play.The<SFXManager>().GetComponent<AudioSource>().isPlaying);
+        int heard = Game.Lines.Count;
         Play.Tap("PauseContinue");
         Game.Wait(0.5f);
+        Assert.Single(Game.Lines.Skip(heard), l => l.EndsWith("♪ click"));
         Assert.True(player.transform.position.z > z + 5);
         Play.Tap("Pause");
         Play.Tap("PauseExit");

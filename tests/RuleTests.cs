@@ -234,6 +234,23 @@ public class RuleTests
     }
 
     [Fact]
+    public void ResultScreen_ShownAgainRunsEachPressOnceAndBringsTheAddLifeButtonBack()
+    {
+        Play.Menu();
+        GameResult_UI result = Object.Instantiate(Play.The<Manager_UI>().gameResultPanelPrefab).GetComponent<GameResult_UI>();
+        int adds = 0, hides = 0;
+        result.ShowResult(0, 0, 0, false, () => adds++, retry => hides++);
+        Game.Frame();
+        Assert.False(result.addNewLifeButton.activeSelf);
+        result.ShowResult(0, 0, 0, true, () => adds++, retry => hides++);
+        Game.Frame();
+        Assert.True(result.addNewLifeButton.activeSelf);
+        Play.Tap("ResultAddLife");
+        Play.Tap("ResultContinue");
+        Assert.Equal((1, 1), (adds, hides));
+    }
+
+    [Fact]
     public void Coins_CountOneAndTwoWithBoost()
     {
         PlayerController player = Play.Running();

@@ -20,6 +20,7 @@ namespace UnityEngine
         public AudioClip clip;
         public bool mute;
         double endsAt = double.MinValue;
+        double pausedLeft;
 
         // Plays for the clip's length on the unscaled clock.
         public bool isPlaying { get { return isActiveAndEnabled && Time.unscaledNow < endsAt; } }
@@ -29,11 +30,20 @@ namespace UnityEngine
             if (clip == null || !isActiveAndEnabled)
                 return;
             endsAt = Time.unscaledNow + clip.length;
+            pausedLeft = 0;
             if (!mute)
                 Host.ReportPlayed(clip);
         }
 
-        public void Pause() { endsAt = double.MinValue; }
+        public void Pause() { pausedLeft = isPlaying ? endsAt - Time.unscaledNow : 0; endsAt = double.MinValue; }
+
+        // Resumes a paused clip where it stopped; does nothing when nothing was paused.
+        public void UnPause()
+        {
+            if (pausedLeft > 0)
+                endsAt = Time.unscaledNow + pausedLeft;
+            pausedLeft = 0;
+        }
         public void Stop() { endsAt = double.MinValue; }
     }
 
