@@ -42,15 +42,15 @@ public class BackgroundGenerator : MonoBehaviour
             // also not handed to the mover.
             if(i == 0)
             {
-                GameObject tmp = Instantiate(objectsToBeSpawned[Random.Range(1, objectsToBeSpawned.Count)], this.transform.position,
+                GameObject firstPiece = Instantiate(objectsToBeSpawned[Random.Range(1, objectsToBeSpawned.Count)], this.transform.position,
                 Quaternion.identity);
-                RespawnObject(tmp);
+                RespawnObject(firstPiece);
                 continue;
             }
-            GameObject xx = Instantiate(objectsToBeSpawned[Random.Range(0, objectsToBeSpawned.Count)], this.transform.position,
+            GameObject piece = Instantiate(objectsToBeSpawned[Random.Range(0, objectsToBeSpawned.Count)], this.transform.position,
                 Quaternion.identity);
-            RespawnObject(xx);
-            currentSpawnedObjects.Add(xx);
+            RespawnObject(piece);
+            currentSpawnedObjects.Add(piece);
         }
 
         for(int i = 0; i < currentSpawnedObjects.Count; i++)

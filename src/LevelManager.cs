@@ -22,7 +22,7 @@ public class LevelManager : MonoBehaviour {
     private bool canSpawn;
     public Action<bool> SFXTriggered;
     public Action<bool> MusicTriggered;
-    private float tmpTmr;
+    private float speedUpTimer;
 
     public Action<bool> PausedEvent;
     public string screenShotPath = string.Empty;
@@ -180,12 +180,12 @@ public class LevelManager : MonoBehaviour {
         if (CanMove && player.animSpeed <= Config.maxSpeed)
         {
 
-            tmpTmr += Time.deltaTime;
+            speedUpTimer += Time.deltaTime;
 
-            if (tmpTmr >= Config.speedUpTime)
+            if (speedUpTimer >= Config.speedUpTime)
             {
                 // Resetting to zero drops any time beyond speedUpTime.
-                tmpTmr = 0;
+                speedUpTimer = 0;
                 player.SpeedUp();
             }
         }

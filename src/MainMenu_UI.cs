@@ -32,15 +32,15 @@ public class MainMenu_UI : MonoBehaviour {
         lvlManager = ServiceLocator.GetService<LevelManager>(false);
         liveSystem = ServiceLocator.GetService<LiveSystem>(true);
 
-        int score1 = PlayerPrefs.GetInt("HighScore_Packs", 0);
-        int score2 = PlayerPrefs.GetInt("HighScore_Yogurt", 0);
+        int packsScore = PlayerPrefs.GetInt("HighScore_Packs", 0);
+        int yogurtScore = PlayerPrefs.GetInt("HighScore_Yogurt", 0);
 
         // A zero score leaves the text as set in the prefab instead of writing "0".
-        if(score1 > 0) {
-            highScoreText.text = score1.ToString();
+        if(packsScore > 0) {
+            highScoreText.text = packsScore.ToString();
         }
-        if (score2 > 0) {
-            highScoreYogurtText.text = score2.ToString();
+        if (yogurtScore > 0) {
+            highScoreYogurtText.text = yogurtScore.ToString();
         }
     }
 

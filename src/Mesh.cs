@@ -13,11 +13,11 @@ public class Mesh : MonoBehaviour {
         render(GetComponent<MeshFilter>());
     }
 
-    void render(MeshFilter render)
+    void render(MeshFilter meshFilter)
     {
-        List<Vector3> test = new List<Vector3>();
-        render.mesh.GetVertices(test);
-        for (int i = 0; i < test.Count; i++)
+        List<Vector3> vertices = new List<Vector3>();
+        meshFilter.mesh.GetVertices(vertices);
+        for (int i = 0; i < vertices.Count; i++)
         {
         }
     }

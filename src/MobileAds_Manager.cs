@@ -21,7 +21,7 @@ public class MobileAds_Manager : MonoBehaviour
     [HideInInspector]
     public bool rewardedIsLoaded;
     public System.Action<bool> OnRewardedVideoCompleted;
-    private bool rewarededTrue;
+    private bool rewardedTrue;
 
     [HeaderAttribute("AdRequest Options:")]
     public List<string> testDevicesIDs;
@@ -85,7 +85,7 @@ public class MobileAds_Manager : MonoBehaviour
     {
         // Reset on every request, so a reward from an earlier video cannot suppress the false
         // result when this one closes.
-        rewarededTrue = false;
+        rewardedTrue = false;
         if (IsRewardedLoaded())
         {
             if (showAfterLoad)
@@ -98,7 +98,7 @@ public class MobileAds_Manager : MonoBehaviour
         // coroutine may start. It starts before the load, so a failed load can stop it.
         gameObject.SetActive(true);
         if (showAfterLoad)
-            StartCoroutine("ShowRewadred_Coroutine");
+            StartCoroutine("ShowRewarded_Coroutine");
         rewardBasedVideo.LoadAd(GetAdRequest(), current.RewardedId);
     }
 
@@ -120,7 +120,7 @@ public class MobileAds_Manager : MonoBehaviour
     /// Polls once per frame until the ad is loaded or loadingWaitingTime seconds of scaled time
     /// have passed.
     /// </summary>
-    private IEnumerator ShowRewadred_Coroutine()
+    private IEnumerator ShowRewarded_Coroutine()
     {
         float currentPassedTime = 0f;
         WaitForEndOfFrame wfeof = new WaitForEndOfFrame();
@@ -131,7 +131,7 @@ public class MobileAds_Manager : MonoBehaviour
             if (IsRewardedLoaded())
             {
                 rewardBasedVideo.Show();
-                StopCoroutine("ShowRewadred_Coroutine");
+                StopCoroutine("ShowRewarded_Coroutine");
                 yield break;
             }
         }
@@ -157,7 +157,7 @@ public class MobileAds_Manager : MonoBehaviour
     /// </summary>
     public void HandleRewardBasedVideoFailedToLoad(object sender, AdFailedToLoadEventArgs args)
     {
-        StopCoroutine("ShowRewadred_Coroutine");
+        StopCoroutine("ShowRewarded_Coroutine");
         print("[MobileAds_Manager] HandleRewardBasedVideoFailedToLoad event received with message: "
                             + args.Message);
 
@@ -183,7 +183,7 @@ public class MobileAds_Manager : MonoBehaviour
     /// </summary>
     public void HandleRewardBasedVideoClosed(object sender, EventArgs args)
     {
-        if (!rewarededTrue)
+        if (!rewardedTrue)
         {
             if (OnRewardedVideoCompleted != null)
             {
@@ -195,7 +195,7 @@ public class MobileAds_Manager : MonoBehaviour
 
     public void HandleRewardBasedVideoRewarded(object sender, Reward args)
     {
-        rewarededTrue = true;
+        rewardedTrue = true;
         if (OnRewardedVideoCompleted != null)
         {
             OnRewardedVideoCompleted(true);
@@ -232,22 +232,22 @@ public class MobileAds_Manager : MonoBehaviour
     AdRequest GetAdRequest()
     {
         // NOTE: It is recommended to only request one ad per AdRequest object.
-        AdRequest.Builder x = new AdRequest.Builder();
+        AdRequest.Builder builder = new AdRequest.Builder();
 
         for (int i = 0; i < testDevicesIDs.Count; i++)
         {
             // Test device ids are lowercased before they are added.
-            x.AddTestDevice(testDevicesIDs[i].ToLower());
+            builder.AddTestDevice(testDevicesIDs[i].ToLower());
         }
 
-        x.TagForChildDirectedTreatment(childDirectedTreatment);
+        builder.TagForChildDirectedTreatment(childDirectedTreatment);
         // NONE leaves out the rating extra. Other values are sent by enum name, for example "PG".
         if (rating != ContentRating.NONE)
         {
-            x.AddExtra("max_ad_content_rating", rating.ToString());
+            builder.AddExtra("max_ad_content_rating", rating.ToString());
         }
 
-        return x.Build();
+        return builder.Build();
     }
 
     void OnDestroy()

@@ -25,7 +25,7 @@ public class ObjectPooling : MonoBehaviour
     private List<GameObject> pooledPowerUpShields;
     private List<GameObject> pooledVitaIronPowerUp;
     private LevelManager lvlManager;
-    private RotationManager rotatationManager;
+    private RotationManager rotationManager;
 
     private List<GameObject> shortObstaclesToBeSpawned;
     private List<GameObject> deadObstaclesToBeSpawned;
@@ -49,7 +49,7 @@ public class ObjectPooling : MonoBehaviour
     void Start()
     {
         lvlManager = ServiceLocator.GetService<LevelManager>(false);
-        rotatationManager = ServiceLocator.GetService<RotationManager>(false);
+        rotationManager = ServiceLocator.GetService<RotationManager>(false);
         pooledShortObstacles = new List<GameObject>();
         pooledDeadObstacles = new List<GameObject>();
         pooledCoins = new List<GameObject>();
@@ -153,7 +153,7 @@ public class ObjectPooling : MonoBehaviour
                     pooledCoins.Add(obj);
                     // The rotation manager holds a reference to this same list, so it sees coins
                     // added later without being assigned again.
-                    rotatationManager.availableCoins = pooledCoins;
+                    rotationManager.availableCoins = pooledCoins;
                 }
                 else if(objType == ObjectType.LeftEnemy)
                 {
@@ -190,9 +190,8 @@ public class ObjectPooling : MonoBehaviour
     /// </summary>
     public GameObject GetPooledObject(ObjectType objType)
     {
-        // Despite its name, this list collects the free instances for every type that is picked at
-        // random, not only coins.
-        List<GameObject> availableCoins = new List<GameObject>();
+        // Collects the free instances for every type that is picked at random.
+        List<GameObject> availableObjects = new List<GameObject>();
         switch (objType)
         {
             case ObjectType.ShortObstacle:
@@ -220,13 +219,13 @@ public class ObjectPooling : MonoBehaviour
                 {
                     if(!pooledCoins[i].activeInHierarchy)
                     {
-                        availableCoins.Add(pooledCoins[i]);
+                        availableObjects.Add(pooledCoins[i]);
                     }
                 }
-                if(availableCoins.Count != 0)
+                if(availableObjects.Count != 0)
                 {
-                    int randonCoinPull = Random.Range(0, availableCoins.Count);
-                    return availableCoins[randonCoinPull];
+                    int randomCoinPull = Random.Range(0, availableObjects.Count);
+                    return availableObjects[randomCoinPull];
                 }
                 return null;
             case ObjectType.LeftEnemy:
@@ -252,13 +251,13 @@ public class ObjectPooling : MonoBehaviour
                 {
                     if(!pooledIdleEnemies[i].activeInHierarchy)
                     {
-                        availableCoins.Add(pooledIdleEnemies[i]);
+                        availableObjects.Add(pooledIdleEnemies[i]);
                     }
                 }
-                if(availableCoins.Count != 0)
+                if(availableObjects.Count != 0)
                 {
-                    int randomEnemyPull = Random.Range(0, availableCoins.Count);
-                    return availableCoins[randomEnemyPull];
+                    int randomEnemyPull = Random.Range(0, availableObjects.Count);
+                    return availableObjects[randomEnemyPull];
                 }
                 return null;
             case ObjectType.RunnerEnemy:
@@ -266,13 +265,13 @@ public class ObjectPooling : MonoBehaviour
                 {
                     if(!pooledRunnerEnemies[i].activeInHierarchy)
                     {
-                        availableCoins.Add(pooledRunnerEnemies[i]);
+                        availableObjects.Add(pooledRunnerEnemies[i]);
                     }
                 }
-                if(availableCoins.Count != 0)
+                if(availableObjects.Count != 0)
                 {
-                    int randonRunner = Random.Range(0, availableCoins.Count);
-                    return availableCoins[randonRunner];
+                    int randomRunnerPull = Random.Range(0, availableObjects.Count);
+                    return availableObjects[randomRunnerPull];
                 }
                 return null;
             case ObjectType.PowerUpShield:

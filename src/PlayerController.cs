@@ -310,7 +310,7 @@ public class PlayerController : MonoBehaviour
                 {
                     uiManager.AddCoin(1, ObjectType.Coin);
                 }
-                StartCoroutine(DistroyCoin(other.gameObject));
+                StartCoroutine(DisableCoin(other.gameObject));
             }
             else if (other.GetComponent<EnemyType>().enemyType == ObjectType.Yogurt)
             {
@@ -326,7 +326,7 @@ public class PlayerController : MonoBehaviour
                 {
                     uiManager.AddCoin(1, ObjectType.Yogurt);
                 }
-                StartCoroutine(DistroyCoin(other.gameObject));
+                StartCoroutine(DisableCoin(other.gameObject));
             }
 
             
@@ -390,7 +390,7 @@ public class PlayerController : MonoBehaviour
         }
     }
     // Disable Coin after being collected.
-    IEnumerator DistroyCoin(GameObject coin)
+    IEnumerator DisableCoin(GameObject coin)
     {
         // Needs an AudioSource and a child MeshRenderer. The coin is hidden while its sound plays,
         // then deactivated with the renderer re-enabled so it shows when reused.
@@ -444,7 +444,7 @@ public class PlayerController : MonoBehaviour
                 break;
             case ObjectType.VitaIronPowerUp:
                 managerUI.PowerUpCollected(powerUpType);
-                IronVitaPowerUpCollected();
+                VitaIronPowerUpCollected();
                 break;
             case ObjectType.PowerUpBoost:
                 managerUI.PowerUpCollected(powerUpType);
@@ -509,7 +509,7 @@ public class PlayerController : MonoBehaviour
         obstacles.SetActive(true);
     }
 
-    private void IronVitaPowerUpCollected()
+    private void VitaIronPowerUpCollected()
     {
         hasVitaIron = true;
         PauseAnim(true);
@@ -522,7 +522,7 @@ public class PlayerController : MonoBehaviour
             PauseAnim(false);
             pickedPowerUpType = ObjectType.VitaIronPowerUp;
             ShowPowerUpUI();
-            PowerUpTmrUp += IronVitaEnded;
+            PowerUpTmrUp += VitaIronEnded;
         });
         if (ballTweener != null)
         {
@@ -531,7 +531,7 @@ public class PlayerController : MonoBehaviour
         }
     }
 
-    private void IronVitaEnded(bool finished)
+    private void VitaIronEnded(bool finished)
     {
         hasVitaIron = false;
         PauseAnim(true);
@@ -546,7 +546,7 @@ public class PlayerController : MonoBehaviour
             LeanTween.scale(ballTweener.gameObject, ballOriginalScale * 1f, 1f).setEaseOutBack();
         }
         // Removes itself so one pickup ends exactly once.
-        PowerUpTmrUp -= IronVitaEnded;
+        PowerUpTmrUp -= VitaIronEnded;
     }
 
     private void BoostPowerUpCollected()
@@ -626,18 +626,18 @@ public class PlayerController : MonoBehaviour
         {
             // If several entries share the type, the last one wins. With no match the UI gets no
             // icon and 10 s.
-            int temp = -1;
+            int infoIndex = -1;
             for (int i = 0; i < powerUpsInfo.Count; i++)
             {
                 if (powerUpsInfo[i].type == pickedPowerUpType)
                 {
-                    temp = i;
+                    infoIndex = i;
                 }
                 
             }
-            if (temp >= 0)
+            if (infoIndex >= 0)
             {
-                gamePlayUI.ShowPowerUP(powerUpsInfo[temp].icon, powerUpsInfo[temp].time);
+                gamePlayUI.ShowPowerUP(powerUpsInfo[infoIndex].icon, powerUpsInfo[infoIndex].time);
             }
             else
             {

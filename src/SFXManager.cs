@@ -26,7 +26,7 @@ public class SFXManager : MonoBehaviour
     private LevelManager lvlManager;
 
     private bool gameStarted;
-    private float tmpTmr;
+    private float randomCommentTimer;
     private float TimerForRandomComment = 3f;
 
     private void Start()
@@ -74,12 +74,12 @@ public class SFXManager : MonoBehaviour
         }
         if (gameStarted && lvlManager.CanMove)
         {
-            tmpTmr += Time.deltaTime;
+            randomCommentTimer += Time.deltaTime;
             // A check runs every 3 s while the player can move. RandomClip then plays with a 1 in
             // 2 chance, and only if nothing is playing.
-            if (tmpTmr >= TimerForRandomComment)
+            if (randomCommentTimer >= TimerForRandomComment)
             {
-                tmpTmr = 0;
+                randomCommentTimer = 0;
                 RandomClip();
             }
         }

@@ -154,36 +154,36 @@ public class UI_LivesPanel : MonoBehaviour
         CheckReferences();
         currentLivesCountText.text = liveSystem.livesCount.ToString();
 
-        // Despite the name, this is the seconds remaining: interval minus elapsed. For example,
-        // 1800 - 1750 = 50 gives "50 Seconds".
-        int passedSeconds = config.LiveAdditionTime * 60 - liveSystem.PassedSeconds;
-        int passedMinutes = passedSeconds / 60;
+        // Seconds remaining: interval minus elapsed. For example, 1800 - 1750 = 50 gives
+        // "50 Seconds".
+        int remainingSeconds = config.LiveAdditionTime * 60 - liveSystem.PassedSeconds;
+        int remainingMinutes = remainingSeconds / 60;
 
         currentLiveTimerText.gameObject.SetActive(
             liveSystem.livesCount >= liveSystem.config.MaximumLivesCount ? false : true
         );
 
-        if (passedMinutes > 0)
+        if (remainingMinutes > 0)
         {
             // Values above 99 print unpadded; anything smaller is padded to two digits.
             currentLiveTimerText.text =
-                ((passedMinutes > 99) ? passedMinutes.ToString() :
-                    passedMinutes.ToString("00"))
+                ((remainingMinutes > 99) ? remainingMinutes.ToString() :
+                    remainingMinutes.ToString("00"))
                 + " Minutes to earn a new life";
         }
         else
         {
             currentLiveTimerText.text =
-                (passedSeconds % 60).ToString("00") + " Seconds to earn a new life";
+                (remainingSeconds % 60).ToString("00") + " Seconds to earn a new life";
         }
 
         // Fill falls from 1 to 0 over waitingTime and is clamped to that range.
-        float f = ((float)waitingTime - currentTime) / (float)waitingTime;
+        float fill = ((float)waitingTime - currentTime) / (float)waitingTime;
 
-        if (f > 1f) f = 1f;
-        else if (f < 0f) f = 0f;
+        if (fill > 1f) fill = 1f;
+        else if (fill < 0f) fill = 0f;
 
-        currentLivesTimerImage.fillAmount = f;
+        currentLivesTimerImage.fillAmount = fill;
 
         if (currentTime >= waitingTime)
         {
