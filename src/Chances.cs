@@ -10,7 +10,7 @@ public class Chances : ScriptableObject {
     public List<ChancesBehavior> chancesList;
 }
 
-// The  For the ObjectType there will be howmany times it will appear and the possibility that this object will be selected (chanceOutOfTen)
+// For the ObjectType: how many times it will appear, and the chance out of ten that it is selected.
 [System.Serializable]
 public class ChancesBehavior
 {

@@ -34,7 +34,7 @@ public class CoinsSensor : MonoBehaviour
                 // When the pool is empty, that coin is skipped.
                 if(coin != null)
                 {
-                    coin.transform.position = new Vector3(trans[i].position.x, trans[i].position.y, trans[i].position.z);
+                    coin.transform.position = trans[i].position;
                     coin.SetActive(true);
                 }
             }
@@ -46,8 +46,7 @@ public class CoinsSensor : MonoBehaviour
             GameObject enemy = ObjectPooling.SharedInstance.GetPooledObject(other.GetComponent<EnemyType>().enemyType);
             if (enemy != null)
             {
-                enemy.transform.position = new Vector3(other.GetComponent<Transform>().position.x,
-                other.GetComponent<Transform>().position.y, other.GetComponent<Transform>().position.z);
+                enemy.transform.position = other.transform.position;
                 enemy.SetActive(true);
             }
         }
@@ -86,8 +85,7 @@ public class CoinsSensor : MonoBehaviour
 
                 if(powerUp != null)
                 {
-                    powerUp.transform.localPosition = new Vector3(other.GetComponent<Transform>().position.x,
-                    other.GetComponent<Transform>().position.y, other.GetComponent<Transform>().position.z);
+                    powerUp.transform.localPosition = other.transform.position;
                     powerUp.SetActive(true);
                 }
 

@@ -56,7 +56,7 @@ public class LiveSystem : MonoBehaviour
             if (passedSeconds >= liveAddition_Seconds)
             {
                 // AddLive caps the count at MaximumLivesCount.
-                AddLive((int)(passedSeconds / liveAddition_Seconds));
+                AddLive(passedSeconds / liveAddition_Seconds);
                 passedSeconds = passedSeconds % liveAddition_Seconds;
                 // subtract only what exceeds, empty the rest
             }
@@ -141,7 +141,6 @@ public class LiveSystem : MonoBehaviour
         // No saved close time means the first run, so lives are filled to maximum.
         if (lastString == string.Empty)
         {
-            // count is the maximum, bu zero
             AddLive(config.MaximumLivesCount);
             return;
         }

@@ -39,7 +39,7 @@ public class ObjectPooling : MonoBehaviour
 
     void Awake()
     {
-        SharedInstance = this as ObjectPooling;
+        SharedInstance = this;
     }
 
     /// <summary>
@@ -139,8 +139,7 @@ public class ObjectPooling : MonoBehaviour
                 // hand out.
                 obj.SetActive(false);
                 
-                // Value 0 of ObjectType is taken to be ShortObstacle here.
-                if ((int)objType == 0)
+                if (objType == ObjectType.ShortObstacle)
                 {
                     pooledShortObstacles.Add(obj);
                 }

@@ -17,7 +17,7 @@ public class PlayerController : MonoBehaviour
     public LeanTweener ballTweener;
     public GameObject shield;
     public int hitsWhileHasShield;
-    public List<PowerUpInfo /*Type*/> powerUpsInfo;
+    public List<PowerUpInfo> powerUpsInfo;
     public GameObject addLifePanel;
     private Vector3 addLifePanelPosition;
     private Color addLifePanelColor;
@@ -367,7 +367,7 @@ public class PlayerController : MonoBehaviour
         indexCurrentLane = 1;
         if (pos != null)
         {
-            transform.position = new Vector3(pos.position.x, pos.position.y, pos.position.z);
+            transform.position = pos.position;
         }
     }
 
@@ -527,7 +527,7 @@ public class PlayerController : MonoBehaviour
         if (ballTweener != null)
         {
             // The ball is tweened to its starting scale, not doubled.
-            LeanTween.scale(ballTweener.gameObject, ballOriginalScale * 1f, 1f).setEaseOutBack();
+            LeanTween.scale(ballTweener.gameObject, ballOriginalScale, 1f).setEaseOutBack();
         }
     }
 
@@ -536,14 +536,14 @@ public class PlayerController : MonoBehaviour
         hasVitaIron = false;
         PauseAnim(true);
         ServiceLocator.GetService<CameraController>().NormalPosition();
-        LeanTween.scale(gameObject, originalScale * 1f, 1f).setEaseOutBack().setOnComplete(
+        LeanTween.scale(gameObject, originalScale, 1f).setEaseOutBack().setOnComplete(
         () =>
         {
             PauseAnim(false);
         });
         if (ballTweener != null)
         {
-            LeanTween.scale(ballTweener.gameObject, ballOriginalScale * 1f, 1f).setEaseOutBack();
+            LeanTween.scale(ballTweener.gameObject, ballOriginalScale, 1f).setEaseOutBack();
         }
         // Removes itself so one pickup ends exactly once.
         PowerUpTmrUp -= VitaIronEnded;

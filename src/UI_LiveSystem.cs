@@ -34,7 +34,7 @@ public class UI_LiveSystem : MonoBehaviour
 
         // Fraction of the interval elapsed. For example, 900 of 1800 s gives 0.5.
         currentTimeProgressToAddLive.fillAmount =
-            (float)liveSystem.PassedSeconds / ((float)config.LiveAdditionTime * 60f);
+            liveSystem.PassedSeconds / (config.LiveAdditionTime * 60f);
     }
 
     public void OnAddLife_ButtonClicked()

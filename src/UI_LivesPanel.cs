@@ -178,7 +178,7 @@ public class UI_LivesPanel : MonoBehaviour
         }
 
         // Fill falls from 1 to 0 over waitingTime and is clamped to that range.
-        float fill = ((float)waitingTime - currentTime) / (float)waitingTime;
+        float fill = (waitingTime - currentTime) / waitingTime;
 
         if (fill > 1f) fill = 1f;
         else if (fill < 0f) fill = 0f;
